@@ -51,7 +51,8 @@ public static class Program
             if (W is UITexture) text += " texture " + ((UITexture)W).mainTexture.name;
             if (W is UILabel) text += " text " + ((UILabel)W).text;
             if (Obj.name.StartsWith("ProgressBar_FG")) text += " fill " + W.rightAnchor.relative.ToString("0.00");
-            if (Obj.GetComponent<UISlider>() != null) text += " value " + Obj.GetComponent<UISlider>().value.ToString("0.00");
+            UISlider S = Obj.GetComponent<UISlider>();
+            if (S != null) text += " value " + S.value.ToString("0.00");
             AudioSource A = Obj.audio;
             if (A != null) text += (A.isPlaying ? " playing" : " stopped") + " time " + A.time.ToString("0.00") + " volume " + A.volume.ToString("0.00") + " pitch " + A.pitch.ToString("0.00");
             Console.WriteLine(text);

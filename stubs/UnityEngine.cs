@@ -55,8 +55,8 @@ namespace UnityEngine
         public static void Frame()
         {
             Time.time += Step;
-            foreach (GameObject Obj in Objects.ToArray())
-                if (Obj.audio != null) Obj.audio.Advance(Step * Obj.audio.pitch);
+            foreach (AudioSource A in Objects.Select(Obj => Obj.audio).Where(A => A != null).ToArray())
+                A.Advance(Step * A.pitch);
             Microphone.Advance(Step);
             Call("Awake", Awoken);
             Call("Start", Started);
