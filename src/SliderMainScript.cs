@@ -74,7 +74,7 @@ public class SliderMainScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Inverse of Update's mapping, but it places the middle at 0.5 regardless of V_other_value.
+    /// Inverse of Update's mapping.
     /// </summary>
     public void SetVolue(float NewValue)
     {
@@ -90,11 +90,11 @@ public class SliderMainScript : MonoBehaviour
         {
             if (Value < V_other_midle)
             {
-                transform.FindChild("VerticalSliderB_slider").GetComponent<UISlider>().value = 0.5f * (Value - V_other_min) / (V_other_midle - V_other_min);
+                transform.FindChild("VerticalSliderB_slider").GetComponent<UISlider>().value = V_other_value * (Value - V_other_min) / (V_other_midle - V_other_min);
             }
             else
             {
-                transform.FindChild("VerticalSliderB_slider").GetComponent<UISlider>().value = 0.5f + 0.5f * (Value - V_other_midle) /(V_other_max - V_other_midle);
+                transform.FindChild("VerticalSliderB_slider").GetComponent<UISlider>().value = V_other_value + (1 - V_other_value) * (Value - V_other_midle) /(V_other_max - V_other_midle);
             }
         }
 

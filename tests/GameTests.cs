@@ -204,6 +204,11 @@ public class GameTests
         Engine.Frame();
         Assert.Equal(0.5f, S.value);
         Assert.Equal(1f, PlayerPrefs.GetFloat("Pitch"), 3);
+
+        ToPads(() => { GameObject.Find("PitchSlider").GetComponent<SliderMainScript>().V_other_value = 0.25f; PlayerPrefs.SetFloat("Pitch", 1.5f); });
+        Engine.Frame();
+        Assert.Equal(0.625f, Child("PitchSlider", "VerticalSliderB_slider").GetComponent<UISlider>().value, 3);
+        Assert.Equal(1.5f, PlayerPrefs.GetFloat("Pitch"), 3);
     }
 
     [Fact]
