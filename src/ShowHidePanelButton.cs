@@ -14,7 +14,7 @@ public class ShowHidePanelButton : MonoBehaviour
 
     public float V_hide_pos, V_show_pos, V_speed;
 
-    float V_heihgt, V_length_way, V_cur_pos, V_down_o, V_up_o;
+    float V_height, V_length_way, V_cur_pos, V_down_o, V_up_o;
 
     void Awake()
     {
@@ -22,13 +22,13 @@ public class ShowHidePanelButton : MonoBehaviour
         // The texture swap is deferred to FixedUpdate through Tex_new.
         if (isActive) Tex_new = Tex_up;
 
-        V_heihgt = (Obj_to_show.GetComponent<UIWidget>().height);
+        V_height = Obj_to_show.GetComponent<UIWidget>().height;
         V_down_o = -1 * V_hide_pos;
-        V_up_o = V_heihgt + V_down_o;
+        V_up_o = V_height + V_down_o;
 
         // Travel distance between offsets, e.g. hide 10, show 20, height 100 gives -10 - (-80) =
         // 70.
-        V_length_way = (-1 * V_hide_pos - (-1 * V_heihgt + V_show_pos));
+        V_length_way = (-1 * V_hide_pos - (-1 * V_height + V_show_pos));
 
         if (isActive) V_cur_pos = V_length_way;
         else V_cur_pos = 0;
