@@ -61,9 +61,9 @@ public class LAFM_ButtonSample : MonoBehaviour
             // Bar fill is elapsed over clip length, e.g. 1.5 s into a 3 s clip gives 0.5.
             GameObject.Find("ProgressBar_FG").GetComponent<UIWidget>().rightAnchor.relative = (Time.time - V_ttime) / A_src.audio.clip.length;
             // Bar fades in over the first tenth of the clip, then stays opaque.
-            float A_kk = GameObject.Find("ProgressBar_FG").GetComponent<UIWidget>().rightAnchor.relative * 10;
-            if (A_kk > 1) A_kk = 1;
-            GameObject.Find("ProgressBar_FG").GetComponent<UIWidget>().alpha = A_kk;
+            float A_alpha = GameObject.Find("ProgressBar_FG").GetComponent<UIWidget>().rightAnchor.relative * 10;
+            if (A_alpha > 1) A_alpha = 1;
+            GameObject.Find("ProgressBar_FG").GetComponent<UIWidget>().alpha = A_alpha;
 
             // When the clip length has elapsed, a simulated press ends the recording.
             if (Time.time - V_ttime >= A_src.audio.clip.length) gameObject.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);

@@ -38,19 +38,19 @@ public class ProgressBarScript : MonoBehaviour
 
             if (Obj_sync[i].audio.isPlaying)
             {
-                float V_sss = Obj_sync[i].audio.time / Obj_sync[i].audio.clip.length;
+                float V_progress = Obj_sync[i].audio.time / Obj_sync[i].audio.clip.length;
                 // Progress dropping below the drawn fill means the loop restarted, so the old fill
                 // is snapshotted and the bar restarts from transparent.
-                if (V_sss < Obj_ch.GetComponent<UIWidget>().rightAnchor.relative)
+                if (V_progress < Obj_ch.GetComponent<UIWidget>().rightAnchor.relative)
                 {
                     Scr_clone();
                     Obj_ch.GetComponent<UIWidget>().alpha = 0;
                 }
 
                 Obj_ch.GetComponent<UIWidget>().rightAnchor.relative = Obj_sync[i].audio.time / Obj_sync[i].audio.clip.length;
-                float A_kk = Obj_ch.GetComponent<UIWidget>().rightAnchor.relative * 10;
-                if (A_kk > 1) A_kk = 1;
-                Obj_ch.GetComponent<UIWidget>().alpha = A_kk;
+                float A_alpha = Obj_ch.GetComponent<UIWidget>().rightAnchor.relative * 10;
+                if (A_alpha > 1) A_alpha = 1;
+                Obj_ch.GetComponent<UIWidget>().alpha = A_alpha;
                 isPlay = true;
                 // Only the first playing sound drives the bar.
                 break;
