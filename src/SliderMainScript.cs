@@ -20,7 +20,7 @@ public class SliderMainScript : MonoBehaviour
     void Awake()
     {
         // Restores the saved value before the button is possibly destroyed.
-        if (Str_par.Length > 0) SetVolue(PlayerPrefs.GetFloat(Str_par));
+        if (Str_par.Length > 0) SetValue(PlayerPrefs.GetFloat(Str_par));
 
         if (isHideButton)
         {
@@ -76,7 +76,7 @@ public class SliderMainScript : MonoBehaviour
     /// <summary>
     /// Inverse of Update's mapping.
     /// </summary>
-    public void SetVolue(float NewValue)
+    public void SetValue(float NewValue)
     {
         Value = NewValue;
         if (isMute)
