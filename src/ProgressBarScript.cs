@@ -79,8 +79,7 @@ public class ProgressBarScript : MonoBehaviour
     /// </summary>
     public void Scr_clone()
     {
-        Vector3 position1 = new Vector3(0, 0, 0);
-        GameObject Obj_new = Instantiate(Obj_ch, position1, Quaternion.identity) as GameObject;
+        GameObject Obj_new = Instantiate(Obj_ch, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
         Obj_new.transform.parent = gameObject.transform;
         Obj_new.transform.localScale = new Vector3(1, 1, 1);
         Obj_new.transform.localPosition = new Vector3(0, 0, 0);
