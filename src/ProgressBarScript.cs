@@ -47,7 +47,7 @@ public class ProgressBarScript : MonoBehaviour
                     Obj_ch.GetComponent<UIWidget>().alpha = 0;
                 }
 
-                Obj_ch.GetComponent<UIWidget>().rightAnchor.relative = Obj_sync[i].audio.time / Obj_sync[i].audio.clip.length;
+                Obj_ch.GetComponent<UIWidget>().rightAnchor.relative = V_progress;
                 float A_alpha = Obj_ch.GetComponent<UIWidget>().rightAnchor.relative * 10;
                 if (A_alpha > 1) A_alpha = 1;
                 Obj_ch.GetComponent<UIWidget>().alpha = A_alpha;
